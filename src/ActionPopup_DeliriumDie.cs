@@ -171,17 +171,19 @@ public class ActionPopup_DeliriumDie : PopupBase
 
 	public void OnConfirmButtonPress()
 	{
-
+		// The game must process the roll's result event, which a blocking popup holds back.
+		SetNonBlockingMode();
+		AscensionLib.SelectOption(SelectionHint.PAY_FOR_DELIRIUM_DIE);
 	}
 
 	public void OnCancelButtonPress()
 	{
-		
+		Close();
 	}
 
 	public void OnCloseButtonPress()
 	{
-		
+		Close();
 	}
 
 	private void Update()

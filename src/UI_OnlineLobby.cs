@@ -3,7 +3,6 @@ using System.Collections;
 using RentaBex.CrossPromo.Plugin.Manager;
 using TMPro;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 using UnityEngine.UI;
 
 /// <summary>
@@ -139,6 +138,7 @@ public class UI_OnlineLobby : UI_NetworkBase
 		// Each destructive action sends the request first and then drops the slot from the list
 		// without waiting for the server.
 		case UIP_GameSlot.ClickEventType.Evt_Click_NetworkDeleteGame:
+		case UIP_GameSlot.ClickEventType.Evt_Click_NetworkDeleteMatchmakingGame:
 			AscensionLib.NetworkDeleteGame(m_lastGameSlotSelected.GetNetworkGameID());
 			m_onlineGameList.RemoveGameSlotFromList(m_lastGameSlotSelected);
 			break;
@@ -366,8 +366,6 @@ public class UI_OnlineLobby : UI_NetworkBase
 			text = "Are you sure you want\nto withdraw from\nthis game?";
 			slot.TurnOnDeleteMode(bActive: true);
 			break;
-		// This event has no case in OnConfirmButtonPressed, so confirming it only clears delete
-		// mode.
 		case UIP_GameSlot.ClickEventType.Evt_Click_NetworkDeleteMatchmakingGame:
 			if (m_selectSlotAudio != null)
 			{

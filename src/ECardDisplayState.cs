@@ -1,0 +1,5 @@
+public enum ECardDisplayState
+{
+	DISPLAY_FULL,
+	DISPLAY_HALF
+}

@@ -1,0 +1,5 @@
+public enum EPopups
+{
+	NONE,
+	DELIRIUM_DIE
+}

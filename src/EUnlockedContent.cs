@@ -1,0 +1,6 @@
+public enum EUnlockedContent
+{
+	NOT_AVAILABLE,
+	LOCKED,
+	UNLOCKED
+}
