@@ -27,7 +27,7 @@ public abstract class EngineTest : IDisposable
 		Application.persistentDataPath = m_DataPath;
 	}
 
-	public void Dispose()
+	public virtual void Dispose()
 	{
 		PlayerLoop.Reset();
 		Directory.Delete(m_DataPath, true);
