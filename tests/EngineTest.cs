@@ -20,6 +20,8 @@ public abstract class EngineTest : IDisposable
 		AscensionLib.Reset();
 		SteamApps.ClearOwned();
 		SteamFriends.s_StorePagesOpened.Clear();
+		UI_NetworkBase.m_localUserID = 0;
+		UI_NetworkBase.m_localPlayerProfile = new PlayerProfile();
 		Screen.width = 1920;
 		Screen.height = 1080;
 		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
