@@ -62,6 +62,11 @@ public class AscensionGame : MonoBehaviour
 			return;
 		}
 		m_GameEventBuffer.ProcessEvents();
+		// Draws and reveals wait for the server's confirmation before the game goes on.
+		if (m_AnimationManager != null)
+		{
+			m_AnimationManager.AddWaitForAnimationConfirmation();
+		}
 	}
 
 	public void SetRoundNumber(int roundNumber)
