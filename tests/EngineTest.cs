@@ -13,8 +13,12 @@ public abstract class EngineTest : IDisposable
 {
 	protected readonly string m_DataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 
+	// The log: the engine stand-in writes to the console, every clip played among it.
+	protected readonly StringWriter m_Log = new StringWriter();
+
 	protected EngineTest()
 	{
+		Console.SetOut(m_Log);
 		PlayerLoop.Reset();
 		PlayerPrefs.DeleteAll();
 		AscensionLib.Reset();
