@@ -141,7 +141,10 @@ public static class Scenes
 		{
 			for (int instance = 0; instance < 6; instance++)
 			{
-				GameObject announce = Make("Announce " + location + "/" + instance, board);
+				// The locator sits at the centre of its area, from which it is kept on screen.
+				GameObject area = Make("AnnounceArea " + location + "/" + instance, board);
+				area.transform.localPosition = new Vector3(700f, 200f, 0f);
+				GameObject announce = Make("Announce " + location + "/" + instance, area.transform);
 				announce.AddComponent<RectTransform>().sizeDelta = new Vector2(400f, 600f);
 				Set(Set(announce.AddComponent<AscensionAnimationLocator>(), "m_LocatorIndex", location), "m_LocatorInstanceID", instance);
 				announce.AddComponent<AnnouncementLocator>();
