@@ -152,8 +152,6 @@ public class AnimateObject : MonoBehaviour
 
 	public void AddOnBeginAnimationCallback(Action<AnimateObject, AnimationLocator, AnimationLocator> callback) { m_OnBeginAnimation.Add(callback); }
 
-	public void RemoveOnBeginAnimationCallback(Action<AnimateObject, AnimationLocator, AnimationLocator> callback) { m_OnBeginAnimation.Remove(callback); }
-
 	public void AddOnEndAnimationCallback(Action<AnimateObject, AnimationLocator, AnimationLocator> callback) { m_OnEndAnimation.Add(callback); }
 
 	public void RemoveOnEndAnimationCallback(Action<AnimateObject, AnimationLocator, AnimationLocator> callback) { m_OnEndAnimation.Remove(callback); }

@@ -33,25 +33,12 @@ public class AnimationManager : MonoBehaviour
 		BottomRowRumor = 20
 	}
 
-	private class QueuedAnimation
-	{
-		public AnimateObject m_AnimateObject;
-		public int m_SourceLocatorIndex;
-		public int m_SourceLocatorInstanceID;
-		public int m_DestinationLocatorIndex;
-		public int m_DestinationLocatorInstanceID;
-		public uint m_Flags;
-		public Vector3 m_Offset;
-		public float m_Delay;
-		public float m_EndPause;
-	}
-
 	[SerializeField]
 	private AnimationLayer m_DefaultAnimationLayer;
 
 	private Dictionary<long, AnimationLocator> m_Locators = new Dictionary<long, AnimationLocator>();
 	private List<AnimateObject> m_UpdateAnimateList = new List<AnimateObject>();
-	private List<QueuedAnimation> m_AnimationQueue = new List<QueuedAnimation>();
+	private List<KeyValuePair<AnimateObject, AnimationEntry>> m_AnimationQueue = new List<KeyValuePair<AnimateObject, AnimationEntry>>();
 	private List<Action<AnimateObject, uint, int, int, int, int>> m_OnBeginAnimation = new List<Action<AnimateObject, uint, int, int, int, int>>();
 	private List<Action<AnimateObject, uint, int, int, int, int>> m_OnEndAnimation = new List<Action<AnimateObject, uint, int, int, int, int>>();
 
@@ -87,25 +74,18 @@ public class AnimationManager : MonoBehaviour
 		{
 			return false;
 		}
-		return BeginAnimation(animateObject, destination.transform, srcLocation, srcInstance, dstLocation, dstInstance, flags, offset, delay, endPause, bReparent);
+		BeginAnimation(animateObject, NewEntry(srcLocation, srcInstance, dstLocation, dstInstance, flags, offset, delay, endPause, bReparent), destination.transform);
+		return true;
 	}
 
 	public bool StartAnimationToPlaceholder(AnimateObject animateObject, GameObject placeholder, int dstLocation, int dstInstance, float delay, float endPause, bool bReparent)
 	{
-		return BeginAnimation(animateObject, placeholder.transform, k_animLocationNone, 0, dstLocation, dstInstance, 0, Vector3.zero, delay, endPause, bReparent);
+		BeginAnimation(animateObject, NewEntry(k_animLocationNone, 0, dstLocation, dstInstance, 0, Vector3.zero, delay, endPause, bReparent), placeholder.transform);
+		return true;
 	}
 
-	private bool BeginAnimation(AnimateObject animateObject, Transform target, int srcLocation, int srcInstance, int dstLocation, int dstInstance, uint flags, Vector3 offset, float delay, float endPause, bool bReparent)
+	private static AnimationEntry NewEntry(int srcLocation, int srcInstance, int dstLocation, int dstInstance, uint flags, Vector3 offset, float delay, float endPause, bool bReparent)
 	{
-		AnimationLocator source = GetAnimationLocator(srcLocation, srcInstance);
-		// A hidden object has no place of its own, so it starts from the source like a forced one.
-		bool bJumpToSource = (flags & k_AnimationFlagForceToStart) != 0 || !animateObject.gameObject.activeInHierarchy;
-		animateObject.gameObject.SetActive(true);
-		if (bJumpToSource && source != null)
-		{
-			animateObject.transform.position = source.transform.position;
-			animateObject.transform.rotation = source.transform.rotation;
-		}
 		AnimationEntry entry = new AnimationEntry();
 		entry.m_SourceLocatorIndex = srcLocation;
 		entry.m_SourceLocatorInstanceID = srcInstance;
@@ -116,9 +96,24 @@ public class AnimationManager : MonoBehaviour
 		entry.m_Delay = delay;
 		entry.m_EndPause = endPause;
 		entry.m_bReparent = bReparent;
+		return entry;
+	}
+
+	private void BeginAnimation(AnimateObject animateObject, AnimationEntry entry, Transform target)
+	{
+		AnimationLocator source = GetAnimationLocator(entry.m_SourceLocatorIndex, entry.m_SourceLocatorInstanceID);
+		// A hidden object has no place of its own, so it starts from the source like a forced one.
+		bool bJumpToSource = (entry.m_Flags & k_AnimationFlagForceToStart) != 0 || !animateObject.gameObject.activeInHierarchy;
+		animateObject.gameObject.SetActive(true);
+		if (bJumpToSource && source != null)
+		{
+			animateObject.transform.position = source.transform.position;
+			animateObject.transform.rotation = source.transform.rotation;
+		}
 		entry.m_Target = target;
 		entry.m_SourceLocator = source;
-		entry.m_DestinationLocator = target.GetComponent<AnimationLocator>() ?? GetAnimationLocator(dstLocation, dstInstance);
+		AnimationLocator destination = target.GetComponent<AnimationLocator>();
+		entry.m_DestinationLocator = destination != null ? destination : GetAnimationLocator(entry.m_DestinationLocatorIndex, entry.m_DestinationLocatorInstanceID);
 		animateObject.SetAnimationEntry(entry);
 		if (!m_UpdateAnimateList.Contains(animateObject))
 		{
@@ -126,10 +121,9 @@ public class AnimationManager : MonoBehaviour
 		}
 		foreach (Action<AnimateObject, uint, int, int, int, int> callback in m_OnBeginAnimation.ToArray())
 		{
-			callback(animateObject, flags, srcLocation, srcInstance, dstLocation, dstInstance);
+			callback(animateObject, entry.m_Flags, entry.m_SourceLocatorIndex, entry.m_SourceLocatorInstanceID, entry.m_DestinationLocatorIndex, entry.m_DestinationLocatorInstanceID);
 		}
 		animateObject.OnBeginAnimation(source, entry.m_DestinationLocator);
-		return true;
 	}
 
 	public void QueueAnimation(AnimateObject animateObject, int srcLocation, int srcInstance, int dstLocation, int dstInstance, uint flags, Vector3 offset, float delay, float endPause)
@@ -139,17 +133,7 @@ public class AnimationManager : MonoBehaviour
 			StartAnimation(animateObject, srcLocation, srcInstance, dstLocation, dstInstance, flags, offset, delay, endPause, true);
 			return;
 		}
-		QueuedAnimation queued = new QueuedAnimation();
-		queued.m_AnimateObject = animateObject;
-		queued.m_SourceLocatorIndex = srcLocation;
-		queued.m_SourceLocatorInstanceID = srcInstance;
-		queued.m_DestinationLocatorIndex = dstLocation;
-		queued.m_DestinationLocatorInstanceID = dstInstance;
-		queued.m_Flags = flags;
-		queued.m_Offset = offset;
-		queued.m_Delay = delay;
-		queued.m_EndPause = endPause;
-		m_AnimationQueue.Add(queued);
+		m_AnimationQueue.Add(new KeyValuePair<AnimateObject, AnimationEntry>(animateObject, NewEntry(srcLocation, srcInstance, dstLocation, dstInstance, flags, offset, delay, endPause, true)));
 	}
 
 	public AnimationEntry GetCurrentAnimationEntry(AnimateObject animateObject)
@@ -160,7 +144,7 @@ public class AnimationManager : MonoBehaviour
 	public void RemoveUpdateAnimateList(AnimateObject animateObject)
 	{
 		m_UpdateAnimateList.Remove(animateObject);
-		m_AnimationQueue.RemoveAll(queued => queued.m_AnimateObject == animateObject);
+		m_AnimationQueue.RemoveAll(queued => queued.Key == animateObject);
 		if (animateObject != null)
 		{
 			animateObject.SetAnimationEntry(null);
@@ -248,11 +232,12 @@ public class AnimationManager : MonoBehaviour
 			animateObject.DestroyAnimation();
 			return;
 		}
-		QueuedAnimation next = m_AnimationQueue.Find(queued => queued.m_AnimateObject == animateObject);
-		if (next != null)
+		int next = m_AnimationQueue.FindIndex(queued => queued.Key == animateObject);
+		if (next >= 0)
 		{
-			m_AnimationQueue.Remove(next);
-			StartAnimation(animateObject, next.m_SourceLocatorIndex, next.m_SourceLocatorInstanceID, next.m_DestinationLocatorIndex, next.m_DestinationLocatorInstanceID, next.m_Flags, next.m_Offset, next.m_Delay, next.m_EndPause, true);
+			AnimationEntry queued = m_AnimationQueue[next].Value;
+			m_AnimationQueue.RemoveAt(next);
+			StartAnimation(animateObject, queued.m_SourceLocatorIndex, queued.m_SourceLocatorInstanceID, queued.m_DestinationLocatorIndex, queued.m_DestinationLocatorInstanceID, queued.m_Flags, queued.m_Offset, queued.m_Delay, queued.m_EndPause, true);
 		}
 	}
 }

@@ -29,6 +29,4 @@ public class AscensionCardInPlay : MonoBehaviour
 	public CardObject GetSourceCard() { return m_SourceCard; }
 
 	public void SetUnderCard(AscensionCard card) { m_UnderCard = card; }
-
-	public AscensionCard GetUnderCard() { return m_UnderCard; }
 }

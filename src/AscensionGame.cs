@@ -120,26 +120,17 @@ public class AscensionGame : MonoBehaviour
 
 	public AscensionCardInPlay GetCardInPlay(int instanceID)
 	{
-		foreach (AscensionCardInPlay cardInPlay in GetComponentsInChildren<AscensionCardInPlay>(true))
-		{
-			if (cardInPlay.GetInstanceIDInPlay() == instanceID)
-			{
-				return cardInPlay;
-			}
-		}
-		return null;
+		return FindCardInPlay(cardInPlay => cardInPlay.GetInstanceIDInPlay() == instanceID);
 	}
 
 	public AscensionCardInPlay GetCardInPlayByAbilityInstanceID(int abilityInstanceID)
 	{
-		foreach (AscensionCardInPlay cardInPlay in GetComponentsInChildren<AscensionCardInPlay>(true))
-		{
-			if (cardInPlay.GetAbilityInstanceID() == abilityInstanceID)
-			{
-				return cardInPlay;
-			}
-		}
-		return null;
+		return FindCardInPlay(cardInPlay => cardInPlay.GetAbilityInstanceID() == abilityInstanceID);
+	}
+
+	private AscensionCardInPlay FindCardInPlay(Predicate<AscensionCardInPlay> match)
+	{
+		return Array.Find(GetComponentsInChildren<AscensionCardInPlay>(true), match);
 	}
 
 	public AscensionCard FindCardInLifeboundList(int instanceID)

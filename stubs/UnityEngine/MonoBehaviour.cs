@@ -26,15 +26,6 @@ namespace UnityEngine
 			m_Coroutines.Clear();
 		}
 
-		public void StopCoroutine(Coroutine coroutine)
-		{
-			if (coroutine != null)
-			{
-				coroutine.m_Done = true;
-				m_Coroutines.Remove(coroutine);
-			}
-		}
-
 		internal override void OnDeactivated()
 		{
 			base.OnDeactivated();

@@ -27,11 +27,6 @@ namespace UnityEngine
 			return s_Values.TryGetValue(key, out object value) && value is float f ? f : defaultValue;
 		}
 
-		public static bool HasKey(string key)
-		{
-			return s_Values.ContainsKey(key);
-		}
-
 		public static void DeleteAll()
 		{
 			s_Values.Clear();

@@ -17,12 +17,6 @@ namespace UnityEngine
 		public Transform parent
 		{
 			get { return m_Parent; }
-			set { SetParent(value); }
-		}
-
-		public int childCount
-		{
-			get { return m_Children.Count; }
 		}
 
 		public Transform GetChild(int index)
