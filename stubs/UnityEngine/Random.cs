@@ -9,7 +9,8 @@ namespace UnityEngine
 
 		public static float Range(float min, float max)
 		{
-			return min + (float)s_Random.NextDouble() * (max - min);
+			// Both ends included, as the engine does.
+			return min + (float)(s_Random.Next(0, 16777217) / 16777216.0) * (max - min);
 		}
 
 		public static int Range(int min, int max)
