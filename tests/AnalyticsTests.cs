@@ -37,7 +37,7 @@ public class AnalyticsTests : EngineTest
 			{
 				context = m_Listener.GetContext();
 			}
-			catch (HttpListenerException)
+			catch (Exception e) when (e is HttpListenerException || e is ObjectDisposedException)
 			{
 				return;
 			}
@@ -54,6 +54,7 @@ public class AnalyticsTests : EngineTest
 	public override void Dispose()
 	{
 		m_Listener.Stop();
+		Environment.SetEnvironmentVariable("UNITY_STUB_URL_MAP", null);
 		base.Dispose();
 	}
 
