@@ -84,7 +84,7 @@ namespace UnityEngine
 			}
 		}
 
-		private void Deactivate()
+		internal void Deactivate()
 		{
 			foreach (Component component in m_Components.ToArray())
 			{

@@ -78,6 +78,10 @@ namespace UnityEngine
 			{
 				gameObject.Activate();
 			}
+			else if (wasActive && !gameObject.activeInHierarchy)
+			{
+				gameObject.Deactivate();
+			}
 		}
 
 		public void Rotate(Vector3 axis, float angle)
