@@ -28,7 +28,6 @@ public class AscensionCard : CardObject
 
 	private int m_InstanceID;
 	private bool m_bDoNotPutInVoid;
-	private ECardDisplayState m_DisplayState = ECardDisplayState.DISPLAY_FULL;
 
 	private void Awake()
 	{
@@ -52,7 +51,6 @@ public class AscensionCard : CardObject
 	/// </summary>
 	public void ShowFullCard(float scale)
 	{
-		m_DisplayState = ECardDisplayState.DISPLAY_FULL;
 		if (scale >= 0.0f)
 		{
 			SetCurrentScale(scale);
@@ -74,13 +72,12 @@ public class AscensionCard : CardObject
 		}
 	}
 
-	// A card takes on how its destination shows cards: its size, its height and face or back.
+	// A card takes on how its destination shows cards: its size and face or back.
 	private void BeginAnimationCallback(AnimateObject animateObject, AnimationLocator sourceLocator, AnimationLocator destinationLocator)
 	{
 		AscensionAnimationLocator location = destinationLocator as AscensionAnimationLocator;
 		if (location != null)
 		{
-			m_DisplayState = location.GetCardDisplayState();
 			if (location.GetCardDisplayScale() > 0.0f)
 			{
 				SetTargetScale(location.GetCardDisplayScale());

@@ -108,14 +108,7 @@ public class AscensionGame : MonoBehaviour
 
 	public PlayerDisplay GetPlayerDisplayByInstanceID(int instanceID)
 	{
-		foreach (PlayerDisplay display in GetComponentsInChildren<PlayerDisplay>(true))
-		{
-			if (display.GetPlayerInstanceID() == instanceID)
-			{
-				return display;
-			}
-		}
-		return null;
+		return Array.Find(GetComponentsInChildren<PlayerDisplay>(true), display => display.GetPlayerInstanceID() == instanceID);
 	}
 
 	public AscensionCardInPlay GetCardInPlay(int instanceID)
@@ -139,13 +132,6 @@ public class AscensionGame : MonoBehaviour
 		{
 			return null;
 		}
-		foreach (AscensionCard card in m_LifeboundList.GetComponentsInChildren<AscensionCard>(true))
-		{
-			if (card.GetCardInstanceID() == instanceID)
-			{
-				return card;
-			}
-		}
-		return null;
+		return Array.Find(m_LifeboundList.GetComponentsInChildren<AscensionCard>(true), card => card.GetCardInstanceID() == instanceID);
 	}
 }
