@@ -96,9 +96,4 @@ public class ScreenManager : MonoBehaviour
 			game.SetRoundNumber(roundNumber);
 		}
 	}
-
-	public GameObject GetTopScene()
-	{
-		return m_SceneStack.Count > 0 ? m_SceneStack[m_SceneStack.Count - 1] : null;
-	}
 }

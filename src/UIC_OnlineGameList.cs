@@ -49,9 +49,4 @@ public class UIC_OnlineGameList : MonoBehaviour
 		}
 		m_GameSlots.Clear();
 	}
-
-	public List<UIP_GameSlot> GetGameSlots()
-	{
-		return m_GameSlots;
-	}
 }

@@ -31,12 +31,12 @@ public class LobbyTests : EngineTest
 
 	private UIP_GameSlot Slot(uint id)
 	{
-		return m_Lobby.m_onlineGameList.GetGameSlots().Find(slot => slot.GetNetworkGameID() == id);
+		return System.Array.Find(m_Lobby.m_onlineGameList.GetComponentsInChildren<UIP_GameSlot>(true), slot => slot.GetNetworkGameID() == id);
 	}
 
-	private static string Top()
+	private static bool Shown(string scene)
 	{
-		return ScreenManager.instance.GetTopScene().name;
+		return ScreenManager.instance.GetScene(scene).activeSelf;
 	}
 
 	private static UI_ConfirmPopup Popup()
@@ -67,13 +67,14 @@ public class LobbyTests : EngineTest
 		m_Lobby.EnableCompletedGameList();
 		UIP_GameSlot completed = Slot(8);
 		completed.OnDeleteButtonPress();
-		Assert.Equal("ConfirmPopup", Top());
+		Assert.True(Shown("ConfirmPopup"));
 		Assert.Equal("Do you want to delete this game?", PopupText());
 		Assert.True(DeleteMode(completed));
 
 		Popup().OnConfirmButtonPress();
 		Frames(1);
-		Assert.Equal("OnlineLobby", Top());
+		Assert.False(Shown("ConfirmPopup"));
+		Assert.True(Shown("OnlineLobby"));
 		Assert.DoesNotContain(AscensionLib.s_OnlineGames, game => game.gameID == 8);
 		Assert.True(completed == null);
 		Assert.Same(active, Slot(7));
@@ -108,6 +109,7 @@ public class LobbyTests : EngineTest
 		Assert.Equal("Are you sure you want to delete this Quick Match request?", PopupText());
 		Popup().OnConfirmButtonPress();
 		Assert.DoesNotContain(AscensionLib.s_OnlineGames, game => game.gameID == 10);
+		Frames(1);
 		Assert.Null(Slot(10));
 	}
 
@@ -122,7 +124,7 @@ public class LobbyTests : EngineTest
 		EnterLobby(bConnected: true);
 
 		Slot(9).OnSlotButtonPress();
-		Assert.Equal("InAppMenu", Top());
+		Assert.True(Shown("InAppMenu"));
 		ScreenManager.instance.PopScene();
 
 		m_Lobby.EnableCompletedGameList();
@@ -130,13 +132,15 @@ public class LobbyTests : EngineTest
 		Assert.Equal("You have forfeited this game.", PopupText());
 		Assert.False(ScreenManager.instance.GetScene("ConfirmPopup").transform.GetChild(1).gameObject.activeSelf);
 		Popup().OnConfirmButtonPress();
-		Assert.Equal("InGame", Top());
+		Assert.True(Shown("InGame"));
+		Assert.False(Shown("OnlineLobby"));
 		Assert.True(AscensionGame.s_loadingIntoCompletedGame);
 		Assert.Equal(12, AscensionLib.MonitoredGameID);
 
 		ScreenManager.instance.PushScene("OnlineLobby");
 		Slot(7).OnSlotButtonPress();
-		Assert.Equal("InGame", Top());
+		Assert.True(Shown("InGame"));
+		Assert.False(Shown("OnlineLobby"));
 		Assert.False(AscensionGame.s_loadingIntoCompletedGame);
 		Assert.Equal(7, AscensionLib.MonitoredGameID);
 		Queue<string> sent = Field<Queue<string>>(AmplitudeWrapper.Instance, "m_eventQueue");
