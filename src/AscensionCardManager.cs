@@ -47,8 +47,7 @@ public class AscensionCardManager : MonoBehaviour
 		GameObject card = Instantiate(m_CardPrefab);
 		card.name = AscensionLib.GetCardName(instanceID);
 		card.GetComponent<AscensionCard>().SetCardInstanceID(instanceID);
-		card.SetActive(false);
-		card.transform.SetParent(m_CardLimbo, false);
+		PlaceCardInCardLimbo(card.GetComponent<AscensionCard>());
 		return card;
 	}
 

@@ -130,16 +130,10 @@ public static class AscensionLib
 
 	public static bool GetNextGameEvent(out uint eventType, out byte[] eventData)
 	{
-		if (s_GameEvents.Count == 0)
-		{
-			eventType = 0;
-			eventData = null;
-			return false;
-		}
-		KeyValuePair<uint, byte[]> next = s_GameEvents.Dequeue();
+		bool bFound = s_GameEvents.TryDequeue(out KeyValuePair<uint, byte[]> next);
 		eventType = next.Key;
 		eventData = next.Value;
-		return true;
+		return bFound;
 	}
 
 	public static int PendingGameEventCount
@@ -210,16 +204,10 @@ public static class AscensionLib
 
 	public static bool GetNextNetworkEvent(out int eventType, out int eventData)
 	{
-		if (s_NetworkEvents.Count == 0)
-		{
-			eventType = 0;
-			eventData = 0;
-			return false;
-		}
-		KeyValuePair<int, int> next = s_NetworkEvents.Dequeue();
+		bool bFound = s_NetworkEvents.TryDequeue(out KeyValuePair<int, int> next);
 		eventType = next.Key;
 		eventData = next.Value;
-		return true;
+		return bFound;
 	}
 
 	public static List<OnlineGame> NetworkGetGameList()

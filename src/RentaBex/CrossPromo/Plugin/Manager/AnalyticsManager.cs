@@ -54,21 +54,20 @@ namespace RentaBex.CrossPromo.Plugin.Manager
 		public static string GenerateAnalyticsStringFromFlags(uint setFlags, uint promoFlags)
 		{
 			List<string> packages = new List<string>();
-			for (int i = 0; i < InAppPurchaseWrapper.k_CardSetPackageIDs.Length; ++i)
-			{
-				if ((setFlags & (1u << i)) != 0)
-				{
-					packages.Add(InAppPurchaseWrapper.k_CardSetPackageIDs[i]);
-				}
-			}
-			for (int i = 0; i < InAppPurchaseWrapper.k_PromoPackIDs.Length; ++i)
-			{
-				if ((promoFlags & (1u << i)) != 0)
-				{
-					packages.Add(InAppPurchaseWrapper.k_PromoPackIDs[i]);
-				}
-			}
+			AddPackageIDs(packages, setFlags, InAppPurchaseWrapper.k_CardSetPackageIDs);
+			AddPackageIDs(packages, promoFlags, InAppPurchaseWrapper.k_PromoPackIDs);
 			return string.Join(",", packages);
+		}
+
+		private static void AddPackageIDs(List<string> packages, uint flags, string[] packageIDs)
+		{
+			for (int i = 0; i < packageIDs.Length; ++i)
+			{
+				if ((flags & (1u << i)) != 0)
+				{
+					packages.Add(packageIDs[i]);
+				}
+			}
 		}
 	}
 }
