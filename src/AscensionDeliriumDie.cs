@@ -204,7 +204,7 @@ public class AscensionDeliriumDie : DragObject
         if (location != null)
         {
             float Scale = location.GetCardDisplayScale();
-            // Only positive scales start a resize here, while the end callback also accepts 0.
+            // Only positive scales resize the die; an unset scale keeps its size.
             if (Scale > 0)
             {
                 if (transform.parent != null)
@@ -232,7 +232,7 @@ public class AscensionDeliriumDie : DragObject
         if (location != null)
         {
             float scale = location.GetCardDisplayScale();
-            if (scale >= 0)
+            if (scale > 0)
             {
                 SetCurrentScale(scale);
                 SetTargetScale(scale);

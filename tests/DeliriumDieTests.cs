@@ -155,4 +155,17 @@ public class DeliriumDieTests : EngineTest
 		Transform die3D = m_InGame.GetComponentsInChildren<AscensionDeliriumDie>(false)[0].transform.GetChild(1);
 		Assert.Equal(Quaternion.Euler(0f, 90f, 0f), die3D.localRotation);
 	}
+
+	[Fact]
+	public void ADieLandingWhereNoScaleIsSetKeepsItsSize()
+	{
+		AnimationLocator destination = m_InGame.GetComponent<AscensionAnimationManager>().GetAnimationLocator(26, 0);
+		PlayerLoop.SetField(destination, "m_CardDisplayScale", 0f);
+		DieEvent(25, 26);
+		Frames(60);
+
+		AscensionDeliriumDie die = m_InGame.GetComponentsInChildren<AscensionDeliriumDie>(false)[0];
+		Assert.Same(destination.transform, die.transform.parent);
+		Assert.Equal(1f, die.transform.localScale.x);
+	}
 }
