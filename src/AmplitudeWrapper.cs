@@ -46,9 +46,9 @@ public class AmplitudeWrapper : MonoBehaviour
 			{
 				string url = k_url + "?api_key=" + m_apiKey + "&event=" + m_waitingForApiKeyQueue.Dequeue();
 				// Identify payloads were serialized with an empty device_id; this splices the
-				// now-known id in. Escaped logEvent payloads contain no such literal, so they pass
-				// through unchanged.
-				url = url.Replace("\"device_id\":\"\"", "\"device_id\":\"" + m_device_id + "\"");
+				// now-known id in, escaped like the payload. logEvent payloads contain no such
+				// literal, so they pass through unchanged.
+				url = url.Replace(WWW.EscapeURL("\"device_id\":\"\""), WWW.EscapeURL("\"device_id\":\"" + m_device_id + "\""));
 				m_eventQueue.Enqueue(url);
 			}
 		}
@@ -139,9 +139,8 @@ public class AmplitudeWrapper : MonoBehaviour
 		}
 		else
 		{
-			// Stored unescaped, unlike logEvent's parked payloads, so the device_id substitution
-			// in Update can match it. It is then appended to the URL without escaping.
-			m_waitingForApiKeyQueue.Enqueue(json);
+			// Update splices the device_id in once it is known.
+			m_waitingForApiKeyQueue.Enqueue(WWW.EscapeURL(json));
 		}
 	}
 
