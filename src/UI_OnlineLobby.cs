@@ -122,11 +122,10 @@ public class UI_OnlineLobby : UI_NetworkBase
 			break;
 		case UIP_GameSlot.ClickEventType.Evt_Click_NetworkResumeGame:
 		{
-			AnalyticsManager instance = AnalyticsManager.instance;
 			ShortSaveStruct gameSlotData = m_lastGameSlotSelected.GetGameSlotData();
 			string gameSessionId = "Asc_" + m_lastGameSlotSelected.GetNetworkGameID();
 			string flags = AnalyticsManager.GenerateAnalyticsStringFromFlags(gameSlotData.setFlags, gameSlotData.promoFlags);
-			instance.StartGameEvent(gameSessionId, m_lastGameSlotSelected.GetNumPlayers(), 0, "online_resume_game", isOnline: true, "online", flags, string.Empty);
+			AnalyticsManager.instance.StartGameEvent(gameSessionId, m_lastGameSlotSelected.GetNumPlayers(), 0, "online_resume_game", isOnline: true, "online", flags, string.Empty);
 			AscensionLib.NetworkResumeGame((int)m_lastGameSlotSelected.GetNetworkGameID());
 			AnalyticsManager.instance.SetCurrentScreen("InGame", "OnlineLobby_ResumeGame");
 			// Same rule as in HandleClickOnSlot: a nonzero startingHonorAdjustment, or browsing
@@ -177,7 +176,7 @@ public class UI_OnlineLobby : UI_NetworkBase
 	public void IgnoreNetworkEvents()
 	{
 		// The flag is raised only while this screen's object is active.
-		if (base.gameObject.activeSelf)
+		if (gameObject.activeSelf)
 		{
 			m_bIgnoreNetworkEvents = true;
 		}
@@ -251,13 +250,13 @@ public class UI_OnlineLobby : UI_NetworkBase
 	private void HandleClickOnSlot(UIP_GameSlot slot, UIP_GameSlot.ClickEventType evt)
 	{
 		// With no IAP manager object or wrapper component, the click is dropped silently.
-		GameObject gameObject = GameObject.FindGameObjectWithTag("IAP Manager");
-		if (gameObject == null)
+		GameObject iapManager = GameObject.FindGameObjectWithTag("IAP Manager");
+		if (iapManager == null)
 		{
 			return;
 		}
-		InAppPurchaseWrapper component = gameObject.GetComponent<InAppPurchaseWrapper>();
-		if (component == null)
+		InAppPurchaseWrapper iapWrapper = iapManager.GetComponent<InAppPurchaseWrapper>();
+		if (iapWrapper == null)
 		{
 			return;
 		}
@@ -267,7 +266,7 @@ public class UI_OnlineLobby : UI_NetworkBase
 		// A game is playable only if every card set and promo bit it uses is owned, for example
 		// setFlags 0b0110 against owned 0b0100 gives 0b0100 != 0b0110. When something is missing,
 		// the store is opened instead.
-		if ((setFlags & component.GetAvailableCardSetFlags()) != setFlags || (promoFlags & component.GetAvailablePromoPackFlags()) != promoFlags)
+		if ((setFlags & iapWrapper.GetAvailableCardSetFlags()) != setFlags || (promoFlags & iapWrapper.GetAvailablePromoPackFlags()) != promoFlags)
 		{
 			ScreenManager.instance.PushScene("InAppMenu", "OnlineLobby_InAppMenu");
 			return;
@@ -275,7 +274,7 @@ public class UI_OnlineLobby : UI_NetworkBase
 		string text = string.Empty;
 		// A nonzero starting honor adjustment, or the completed list being shown, means the game
 		// is treated as completed.
-		bool flag = gameSlotData.startingHonorAdjustment != 0 || m_bLoadingIntoCompletedGame;
+		bool bCompletedGame = gameSlotData.startingHonorAdjustment != 0 || m_bLoadingIntoCompletedGame;
 		bool localPlayerForfeited = slot.GetLocalPlayerForfeited();
 		bool bDoubleButton = true;
 		switch (evt)
@@ -313,7 +312,7 @@ public class UI_OnlineLobby : UI_NetworkBase
 		case UIP_GameSlot.ClickEventType.Evt_Click_NetworkResumeGame:
 			// A completed game the local player forfeited cannot be resumed; it gets a single OK
 			// message, and with no confirm action pending.
-			if (localPlayerForfeited && flag)
+			if (localPlayerForfeited && bCompletedGame)
 			{
 				text = "You have forfeited this game.";
 				bDoubleButton = false;
@@ -322,13 +321,12 @@ public class UI_OnlineLobby : UI_NetworkBase
 			{
 				// Resuming goes straight into the game with no confirmation; analytics is started
 				// before the resume request.
-				AnalyticsManager instance = AnalyticsManager.instance;
 				string gameSessionId = "Asc_" + slot.GetNetworkGameID();
 				string flags = AnalyticsManager.GenerateAnalyticsStringFromFlags(gameSlotData.setFlags, gameSlotData.promoFlags);
-				instance.StartGameEvent(gameSessionId, slot.GetNumPlayers(), 0, "online_resume_game", isOnline: true, "online", flags, string.Empty);
+				AnalyticsManager.instance.StartGameEvent(gameSessionId, slot.GetNumPlayers(), 0, "online_resume_game", isOnline: true, "online", flags, string.Empty);
 				AscensionLib.NetworkResumeGame((int)slot.GetNetworkGameID());
 				AnalyticsManager.instance.SetCurrentScreen("InGame", "OnlineLobby_ResumeGame");
-				AscensionGame.s_loadingIntoCompletedGame = flag;
+				AscensionGame.s_loadingIntoCompletedGame = bCompletedGame;
 				ScreenManager.instance.LoadIntoGameScreen(slot.GetGameSlotData().roundNumber);
 			}
 			break;
@@ -390,15 +388,15 @@ public class UI_OnlineLobby : UI_NetworkBase
 		if (text != string.Empty)
 		{
 			GameObject scene = ScreenManager.instance.GetScene("ConfirmPopup");
-			if ((bool)scene)
+			if (scene != null)
 			{
-				UI_ConfirmPopup component2 = scene.GetComponent<UI_ConfirmPopup>();
-				if ((bool)component2)
+				UI_ConfirmPopup confirmPopup = scene.GetComponent<UI_ConfirmPopup>();
+				if (confirmPopup != null)
 				{
 					// Marks the popup as the reason for the next OnEnterMenu, so that the lobby is
 					// not rebuilt when the popup closes.
 					m_bEnterFromPopup = true;
-					component2.Setup(OnConfirmButtonPressed, text, bDoubleButton ? UI_ConfirmPopup.ButtonFormat.Double : UI_ConfirmPopup.ButtonFormat.Single);
+					confirmPopup.Setup(OnConfirmButtonPressed, text, bDoubleButton ? UI_ConfirmPopup.ButtonFormat.Double : UI_ConfirmPopup.ButtonFormat.Single);
 					ScreenManager.instance.PushScene("ConfirmPopup");
 				}
 			}
@@ -425,7 +423,7 @@ public class UI_OnlineLobby : UI_NetworkBase
 
 	private void DisplayLocalPlayerProfile(bool bVisible)
 	{
-		if (!(m_userAvatar == null) && !(m_userNameLabel == null) && !(m_userRatingLabel == null))
+		if (m_userAvatar != null && m_userNameLabel != null && m_userRatingLabel != null)
 		{
 			m_userAvatar.enabled = bVisible;
 			m_userNameLabel.enabled = bVisible;
