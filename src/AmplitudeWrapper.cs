@@ -90,9 +90,9 @@ public class AmplitudeWrapper : MonoBehaviour
 		m_device_id = deviceID;
 	}
 
-	public void SetUserID(string deviceID)
+	public void SetUserID(string userID)
 	{
-		m_user_id = deviceID;
+		m_user_id = userID;
 	}
 
 	public void setUserProperty(string property, string value)

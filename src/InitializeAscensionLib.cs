@@ -42,17 +42,17 @@ public class InitializeAscensionLib : MonoBehaviour
         int checkForOldData = PlayerPrefs.GetInt("Ascension_CheckForOldData", 1);
         if (checkForOldData == 1)
         {
-            // num advances only when a slot loads. Migrated games are therefore numbered
+            // gameNumber advances only when a slot loads. Migrated games are therefore numbered
             // contiguously from 1 no matter which of the 6 old slots were empty. The filenames are
             // set before each attempt so that a successful load is saved under them.
-            int num = 1;
+            int gameNumber = 1;
             for (int i = 0; i < 6; i++)
             {
-                ScreenManager.s_shortFilename = UIC_OfflineGameList.GetShortFileName(num);
-                ScreenManager.s_fullFilename = UIC_OfflineGameList.GetFullFileName(num);
+                ScreenManager.s_shortFilename = UIC_OfflineGameList.GetShortFileName(gameNumber);
+                ScreenManager.s_fullFilename = UIC_OfflineGameList.GetFullFileName(gameNumber);
                 if (AscensionLib.AttemptToLoadOldSaveData(i))
                 {
-                    ++num;
+                    ++gameNumber;
                 }
             }
             byte[] buffer = new byte[128];
