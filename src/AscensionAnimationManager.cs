@@ -567,9 +567,9 @@ public class AscensionAnimationManager : AnimationManager
 			}
 		}
 		
-		//	some specific cards are placed in limbo once they reach the destination location
+		//	resolve-fate cards are placed in limbo once they reach the center row
 		if ( animation_destination_location == k_animLocationCenterRow
-			&& ( (animate_card_event.card_instance_id & ( 15 << 12 )) == ( 5 << 12 ) ) )
+			&& ( (animate_card_event.card_instance_id & ( 15 << 12 )) == SelectionHint.ID_OFFSET_RESOLVE_FATE_CARD ) )
 		{
 			animate_card.AddOnEndAnimationCallback( PlaceCardInLimboOnAnimEndCallback );
 		}
@@ -744,9 +744,9 @@ public class AscensionAnimationManager : AnimationManager
 	//	animations into the void
 		if ( ( animate_card_event.animation_event_hint & k_animHintFlagsAnimateIntoVoid ) != 0 )
 		{
-			// Cards of type 4 go to instance offsets +2 and then +3 instead of the destination
-			// itself and then +1.
-			if ( ascension_card != null && ascension_card.GetCardType() == 4 )
+			// Monsters go to instance offsets +2 and then +3 instead of the destination itself and
+			// then +1.
+			if ( ascension_card != null && ascension_card.GetCardType() == (int)AscensionCard.Type.Monster )
 			{
 				if ( StartAnimation( animate_card,
 					animation_source_location, animation_source_instance_id,
@@ -1037,9 +1037,7 @@ public class AscensionAnimationManager : AnimationManager
 			float end_pause = 0.03f;
 			int spawn_count = 1;
 			//	create a token from the prefab
-			GameObject animate_resource_object = animate_resource_prefab;
-			GameObject new_resource_object = null;
-			new_resource_object = Instantiate( animate_resource_object );
+			GameObject new_resource_object = Instantiate( animate_resource_prefab );
 			
 			if ( new_resource_object == null )
 			{
