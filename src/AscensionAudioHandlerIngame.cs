@@ -550,11 +550,11 @@ public class AscensionAudioHandlerIngame : MonoBehaviour
         }
         // Looks up the card by its instance ID. If the card manager, the object or its card
         // component is missing, the method plays nothing.
-        GameObject gameObject = m_CardManager.GetCardFromInstanceID(acquire_card.acquire_card_instance_id, false);
-        if (gameObject == null) {
+        GameObject card_object = m_CardManager.GetCardFromInstanceID(acquire_card.acquire_card_instance_id, false);
+        if (card_object == null) {
             return;
         }
-        AscensionCard ascension_card = gameObject.GetComponent<AscensionCard>();
+        AscensionCard ascension_card = card_object.GetComponent<AscensionCard>();
         if (ascension_card == null) {
             return;
         }
