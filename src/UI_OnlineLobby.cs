@@ -186,11 +186,11 @@ public class UI_OnlineLobby : UI_NetworkBase
 	{
 		if (m_Button_ActiveGameList != null)
 		{
-			m_Button_ActiveGameList.gameObject.SetActive(value: false);
+			m_Button_ActiveGameList.gameObject.SetActive(false);
 		}
 		if (m_Button_CompletedGameList != null)
 		{
-			m_Button_CompletedGameList.gameObject.SetActive(value: true);
+			m_Button_CompletedGameList.gameObject.SetActive(true);
 		}
 		// This flag is read later when a resumed game is marked as completed; the completed list
 		// sets it to true.
@@ -209,11 +209,11 @@ public class UI_OnlineLobby : UI_NetworkBase
 	{
 		if (m_Button_ActiveGameList != null)
 		{
-			m_Button_ActiveGameList.gameObject.SetActive(value: true);
+			m_Button_ActiveGameList.gameObject.SetActive(true);
 		}
 		if (m_Button_CompletedGameList != null)
 		{
-			m_Button_CompletedGameList.gameObject.SetActive(value: false);
+			m_Button_CompletedGameList.gameObject.SetActive(false);
 		}
 		m_bLoadingIntoCompletedGame = true;
 		if (m_onlineGameList != null)
